@@ -68,7 +68,7 @@ namespace Editors
 	{
 		readonly ApplicationLoader _appLoader;
 		private IIntelliTraxConnectionModel _capricornConnection = null;
-		private LibraryCreatorLauncherContainer _libraryCreatorLauncherContainer;
+		private LibraryCreatorLauncherContainer _libraryCreatorLauncherContainer = new LibraryCreatorLauncherContainer();
 		
 		// Passing the capricorn connection creator & Handheld 
 		//		connection status around
@@ -600,9 +600,7 @@ namespace Editors
 			var colorDataSourceFactory = new ColorDataSourceFactory();
 			var defaultSettings = new DefaultSettingsDataSourceFactory().CreateDefaultSettingsDataSource();
 			
-			// The container is created here, after InitializeApplicationSpecificItems has already
-			// passed _libraryCreatorLauncherContainer into EditorWizardModel.
-			_libraryCreatorLauncherContainer = new LibraryCreatorLauncherContainer();
+			// The container is created with its field, so EditorWizardModel shares it with these editors.
 			
 			var pressEditorFactory = new PressEditorFactory(_libraryCreatorLauncherContainer);
 			var pressEditorItem = pressEditorFactory.Create(frmEditors, frmEditors, _iniFileFactory, _ats2IniFile, _instrumentOptions, _pressToolOptionsFromINIFile);
