@@ -587,7 +587,7 @@ namespace Editors
 				}
 				catch
 				{
-					ATSIIScanLogger.LogWarning((string.Format("Failed to connect to Capricorn device Name[{0}] Port[{1}] during application launch.", name, port)));
+					ATSIIScanLogger.LogWarning(string.Format("Failed to connect to Capricorn device Name[{0}] Port[{1}] during application launch.", name, port));
 					//Ignore and continue with normal startup
 				}
 			}
