@@ -497,7 +497,7 @@ namespace Editors
 
 			// Create the Paper Info Container
 			var paperInfoContainer = new EditorsCapricornPaperInfoContainer();
-			var capricornPaperInfoContainer = new MeasureCapricornPaperInfoModel(
+			var capricornPaperInfoModel = new MeasureCapricornPaperInfoModel(
 				paperInfoContainer, 
 				new CapricornPaperMeasurer(
 					capricornCommandFactory,
@@ -523,7 +523,7 @@ namespace Editors
 
 			_measureCapricornPaperInfoLauncher = new MeasureCapricornPaperInfoLauncher(
 				calibrationChecker,
-				capricornPaperInfoContainer,
+				capricornPaperInfoModel,
 				paperSensor,
 				_appLoader.Shower,
 				frm,
@@ -564,7 +564,7 @@ namespace Editors
 			_handheldConnectionLauncher = new CapricornHandheldConnectionLauncher(connector);
 
 			//Hook-up the Paper Measurement button to the PaperInfoModel
-			paperSensor.AddStationButtonListener(capricornPaperInfoContainer.OnMeasurePaperRequestedFromInstrument);
+			paperSensor.AddStationButtonListener(capricornPaperInfoModel.OnMeasurePaperRequestedFromInstrument);
 
 		    //Configure the Capricorn/Handheld for measurements
 			HandheldCapricornConfigurer.Configure(instrumentWrapper, capricornCommandFactory, frm, spotSensor,
